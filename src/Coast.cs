@@ -8,7 +8,7 @@ public class Coast : MonoBehaviour {
   }
   
 	void Update() {
-    float camAngle = transform.eulerAngles.y;
+    float camAngle = cameraTransform.eulerAngles.y;
     // The offset advances 2 per full turn, so the texture wraps twice per revolution; 90° gives
     // 0.5.
     float texOffset = 2.0f * (camAngle) / 360.0f;
