@@ -85,8 +85,9 @@ class Rig {
 
 	// As the scene's rig does: both booms follow the boat's boom angle.
 	public void Trim () {
-		main.boomTrimTransform.localEulerAngles = new Vector3 (0, boat.boomAngle_varphi (), 0);
-		jibTrim.localEulerAngles = new Vector3 (0, boat.boomAngle_varphi (), 0);
+		Vector3 trim = new Vector3 (0, boat.boomAngle_varphi (), 0);
+		main.boomTrimTransform.localEulerAngles = trim;
+		jibTrim.localEulerAngles = trim;
 	}
 
 	public void Report () {
