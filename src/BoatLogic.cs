@@ -89,10 +89,10 @@ public class BoatLogic : MonoBehaviour {
 		m_heading = (360 + m_heading ) % 360;
 	}
 	public void turnRight(){
-		setHeading(m_heading - ironsDelPhi);
+		setHeading(m_heading + ironsDelPhi);
 	}
 	public void turnLeft(){
-		setHeading (m_heading + ironsDelPhi);
+		setHeading (m_heading - ironsDelPhi);
 	}
 
 

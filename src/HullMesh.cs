@@ -29,11 +29,11 @@ public class HullMesh : MonoBehaviour {
             x = phi * (phi - 1) ;
 
             vert[k] = new Vector3(x, 0, -phi);
-            norms[k] = new Vector3(0, 0, 1);
+            norms[k] = new Vector3(-1, 0, 0);
             uv[k] = new Vector2((float)i/panels, 1);
 
             vert[k + 1] = new Vector3(x, w, -phi);
-            norms[k + 1] = new Vector3(0, 0, 1);
+            norms[k + 1] = new Vector3(-1, 0, 0);
             uv[k + 1] = new Vector2((float)i / panels, 0);
 
             if (i < panels)
@@ -58,11 +58,11 @@ public class HullMesh : MonoBehaviour {
             x = phi * (1 - phi) ;
 
             vert[k] = new Vector3(x, 0, -phi);
-            norms[k] = new Vector3(0, 0, -1);
+            norms[k] = new Vector3(1, 0, 0);
             uv[k] = new Vector2((float)i/ panels, 0);
 
             vert[k + 1] = new Vector3(x, w, -phi);
-            norms[k + 1] = new Vector3(0, 0, -1);
+            norms[k + 1] = new Vector3(1, 0, 0);
             uv[k + 1] = new Vector2((float)i / panels, 1);
 
             if (i < panels)

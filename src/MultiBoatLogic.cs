@@ -123,7 +123,8 @@ public class MultiBoatLogic : MonoBehaviour {
         otherBoat.transform.position + someSmallDt * otherBoat.GetComponent<Rigidbody>().velocity);
     float bearingPresent = bearingAngle(this.transform.position,
         otherBoat.transform.position);
-    float changeInBearing = bearingPresent - bearingPast;
+    // Wrapped into -180..180, so a bearing that crosses 0/360 changes by little.
+    float changeInBearing = (bearingPresent - bearingPast + 540.0f) % 360.0f - 180.0f;
     // The absolute value drops the drift direction; a near-zero result means a steady bearing.
     float rate = orientingForceFactor * Mathf.Abs(changeInBearing);
     return rate;

@@ -31,7 +31,8 @@ public class PositionLerp : MonoBehaviour {
     {
         float distCovered = (Time.time - startTime) * speed; 
         // The object moves at a constant 10 units per second, so a 25-unit trip takes 2.5 s.
-        float fracJourney = distCovered / trajectoryLength; 
+        // A trip of no length ends at once.
+        float fracJourney = trajectoryLength > 0 ? distCovered / trajectoryLength : 1.0f; 
       transform.position = Vector3.Lerp(initial, target, fracJourney);
       // stop lerping
       m_isLerping = fracJourney < 1.0f;

@@ -49,10 +49,11 @@ public class BoatTests {
 	[Fact]
 	public void SteeringMovesHeadingAndTiller () {
 		BoatLogic boat = Boat (Vector3.zero, 0);
-		boat.turnLeft ();
+		// Heading grows clockwise from +z towards +x, so a right turn adds.
+		boat.turnRight ();
 		Assert.Equal (5, boat.heading ());
-		boat.turnRight ();
-		boat.turnRight ();
+		boat.turnLeft ();
+		boat.turnLeft ();
 		Assert.Equal (-5, boat.heading ());
 
 		boat.setTiller (3);
@@ -174,6 +175,12 @@ public class BoatTests {
 		other.GetComponent<Rigidbody> ().velocity = new Vector3 (1, 0, 0);
 		Assert.False (pair[0].isApproaching (other));
 		Assert.True (pair[0].bearingAngleRate (other) > 1);
+
+		// Dead ahead, the bearing crosses 0/360 one way and not the other: the rate is the same.
+		other.transform.position = Vector3.zero;
+		float rate = pair[0].bearingAngleRate (other);
+		other.GetComponent<Rigidbody> ().velocity = new Vector3 (-1, 0, 0);
+		Assert.Equal (rate, pair[0].bearingAngleRate (other), 1);
 	}
 
 	[Fact]
@@ -215,6 +222,11 @@ public class BoatTests {
 		Assert.Equal (-5, boat.heading ());
 		RunFrames (2, 0.1f);
 		Assert.False (boat.GetComponent<PositionLerp> ().isLerping ());
+		Assert.Equal (25, boat.transform.position.z);
+
+		// A trip of no length, in a frame in which no time passes, ends where it is.
+		boat.GetComponent<PositionLerp> ().lerpTo (boat.transform.position);
+		Engine.RunFrame (0);
 		Assert.Equal (25, boat.transform.position.z);
 	}
 }

@@ -108,6 +108,10 @@ public class SceneTests {
 		// The stern of the left strip, then the transom's far corner.
 		Assert.Equal ("(-0.16, 0.00, -0.80)", sides.vertices[6].ToString ());
 		Assert.Equal ("(0.16, 0.30, -0.80)", sides.vertices[19].ToString ());
+		// Each side faces outward across the width, the transom astern.
+		Assert.Equal ("(-1.00, 0.00, 0.00)", sides.normals[1].ToString ());
+		Assert.Equal ("(1.00, 0.00, 0.00)", sides.normals[9].ToString ());
+		Assert.Equal ("(0.00, 0.00, -1.00)", sides.normals[19].ToString ());
 		Mesh deck = top.GetComponent<MeshFilter> ().mesh;
 		Assert.Equal ("(-0.16, 0.30, -0.80)", deck.vertices[20].ToString ());
 		Assert.Equal ("(0.16, 0.30, -0.80)", deck.vertices[21].ToString ());
