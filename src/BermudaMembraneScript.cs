@@ -45,10 +45,8 @@ public class BermudaMembraneScript : MonoBehaviour {
 
 	
 	private void updateMesh () {
-		float verticalDrift = 2f*Mathf.PI/360f;
-
 		Vector3 angles = boomTrimTransform.localEulerAngles;
-		float sigma = Mathf.Sin(verticalDrift*angles.y);
+		float sigma = Mathf.Sin(Mathf.Deg2Rad*angles.y);
 		bool leftBoom = (sigma > 0) ;
 		// This is 0 with the boom on the centre line and tensionFactor degrees (9) with it square.
 		float twistAngle = tensionFactor * sigma * sigma; 

@@ -36,9 +36,8 @@ public class JibMembraneScript : MonoBehaviour {
 	}
 
 	private void updateMesh () {
-		float verticalDrift = 2f*Mathf.PI/360f; 
 		Vector3 angles = boomTrimTransform.localEulerAngles;
-		float q = Mathf.Sin(verticalDrift*angles.y);
+		float q = Mathf.Sin(Mathf.Deg2Rad*angles.y);
 		bool rightBoom = (q > 0);
 		float twistAngle = tensionFactor * q * q; 
 		Vector3[] vertices = (Vector3[])meshVertices0.Clone();

@@ -110,6 +110,7 @@ namespace UnityEngine {
 
 	public static class Mathf {
 		public const float PI = MathF.PI;
+		public const float Deg2Rad = PI * 2f / 360f;
 		public const float Rad2Deg = 180f / MathF.PI;
 
 		public static float Sin (float f) { return MathF.Sin (f); }
