@@ -46,10 +46,10 @@ public class BermudaMembraneScript : MonoBehaviour {
 	
 	private void updateMesh () {
 		Vector3 angles = boomTrimTransform.localEulerAngles;
-		float sigma = Mathf.Sin(Mathf.Deg2Rad*angles.y);
-		bool leftBoom = (sigma > 0) ;
+		float boomSine = Mathf.Sin(Mathf.Deg2Rad*angles.y);
+		bool leftBoom = (boomSine > 0) ;
 		// This is 0 with the boom on the centre line and tensionFactor degrees (9) with it square.
-		float twistAngle = tensionFactor * sigma * sigma; 
+		float twistAngle = tensionFactor * boomSine * boomSine; 
 		Vector3[] vertices = (Vector3[])leechVertices0.Clone();
 		Vector3 rotationAxis;
 		Quaternion rotation;

@@ -37,14 +37,14 @@ public class JibMembraneScript : MonoBehaviour {
 
 	private void updateMesh () {
 		Vector3 angles = boomTrimTransform.localEulerAngles;
-		float q = Mathf.Sin(Mathf.Deg2Rad*angles.y);
-		bool rightBoom = (q > 0);
-		float twistAngle = tensionFactor * q * q; 
+		float boomSine = Mathf.Sin(Mathf.Deg2Rad*angles.y);
+		bool rightBoom = (boomSine > 0);
+		float twistAngle = tensionFactor * boomSine * boomSine; 
 		Vector3[] vertices = (Vector3[])meshVertices0.Clone();
 		Quaternion rotation = Quaternion.AngleAxis(twistAngle, Vector3.down);
 		for(int i = 0; i <= panels; i++){
-			// Pair p turns p times about the vertical axis, ending p*twistAngle round. With q=1
-			// and 4 panels the clew pair turns 40 degrees.
+			// Pair p turns p times about the vertical axis, ending p*twistAngle round. With
+			// boomSine=1 and 4 panels the clew pair turns 40 degrees.
 			for(int j = 2*i+2; j <= 2*panels+1; j++){
 				vertices[j] = rotation * vertices[j];
 				vertices[2*panels+j+2] = vertices[j];
@@ -56,11 +56,11 @@ public class JibMembraneScript : MonoBehaviour {
 			}
 		}
 		
-		// Below 3 degrees (|q| under about 0.55) the inner vertices flutter with amplitude 0.08*q.
-		// That is zero on the centre line, and the luff and clew pairs stay still.
+		// Below 3 degrees (|boomSine| under about 0.55) the inner vertices flutter with amplitude
+		// 0.08*boomSine. That is zero on the centre line, and the luff and clew pairs stay still.
 		if (twistAngle < 3) {
 			for (int i = 2; i < 2*panels; i++) {
-				vertices[i].z += 0.08f * q * Mathf.Sin(15*Time.time);
+				vertices[i].z += 0.08f * boomSine * Mathf.Sin(15*Time.time);
 				vertices[2*panels + i + 2].z = vertices[i].z;
 			}
 		}
@@ -89,7 +89,7 @@ public class JibMembraneScript : MonoBehaviour {
 		// sigma*luffLength), which is (0.36, 0.099) here.
 		float deltaX = luffPerpLength/panels;
 		float deltaY = sigma*luffLength/panels;
-        float deltaX1 = (1 - sigma) * luffLength / panels;
+        float deltaY1 = (1 - sigma) * luffLength / panels;
 		
 		// initialise mesh vertex array
 		meshVertices0 = new Vector3[4*panels+4];
@@ -108,7 +108,7 @@ public class JibMembraneScript : MonoBehaviour {
 
 			x0 += deltaX;
 			y0 += deltaY;
-			y1 -= deltaX1;
+			y1 -= deltaY1;
 
 		}
 		mesh.vertices = meshVertices0;
