@@ -15,7 +15,7 @@ public class HullInterior : MonoBehaviour {
         int panels = 3;
 
         // Covers phi 0.3 to 0.7 at height 0.305, which is 0.005 above the 0.3 hull-side height.
-        float s = 0.7f, x0 = 0.3f, z = 0.3f + 0.005f;
+        float s = 0.7f, phi0 = 0.3f, y = 0.3f + 0.005f;
         Vector3[] vert = new Vector3[4 * panels + 8];
         Vector3[] norms = new Vector3[4 * panels + 8];
         Vector2[] uv = new Vector2[4 * panels + 8];
@@ -24,15 +24,15 @@ public class HullInterior : MonoBehaviour {
 
         for (int i = 0; i <= panels; i++)
         {
-            phi = x0 + (s - x0) * i / panels;
+            phi = phi0 + (s - phi0) * i / panels;
             x = phi * (phi - 1) + epsilon;
 
             // Vertex k is the port edge (x<0) and k+1 is its mirror across x=0.
-            vert[k] = new Vector3(x, z, -phi);
+            vert[k] = new Vector3(x, y, -phi);
             norms[k] = new Vector3(0 , 1, 0);
             uv[k] = new Vector2(0, phi/s);
 
-            vert[k +1] = new Vector3(-x, z, -phi);
+            vert[k +1] = new Vector3(-x, y, -phi);
             norms[k + 1] = new Vector3(0, 1, 0);
             uv[k + 1] = new Vector2(1, phi / s);
 
