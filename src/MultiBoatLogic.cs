@@ -126,8 +126,7 @@ public class MultiBoatLogic : MonoBehaviour {
     // Wrapped into -180..180, so a bearing that crosses 0/360 changes by little.
     float changeInBearing = (bearingPresent - bearingPast + 540.0f) % 360.0f - 180.0f;
     // The absolute value drops the drift direction; a near-zero result means a steady bearing.
-    float rate = orientingForceFactor * Mathf.Abs(changeInBearing);
-    return rate;
+    return orientingForceFactor * Mathf.Abs(changeInBearing);
   }
 
   public float bearingAngle(BoatLogic otherBoat) {
